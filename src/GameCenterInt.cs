@@ -1,0 +1,22 @@
+using UnityEngine;
+
+#if !UNITY_STANDALONE_OSX
+#pragma warning disable 618
+#endif
+
+
+public class GameCenterInt : MonoBehaviour
+{
+
+	void Start ()
+	{
+		if (Globals.isAlreadyAuthenticated) {
+			Debug.Log("no need more login");
+		}
+	}
+
+	public static void ReportAchi (string achi, double vale)
+	{
+	}
+
+}

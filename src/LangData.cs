@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LangData : MonoBehaviour
+{
+
+	public string uid;
+	
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ReadMoreButton : MonoBehaviour {
+
+	public string openurl;
+
+	public void OpenTheUrl(){
+		Application.OpenURL (openurl);
+	}
+}
