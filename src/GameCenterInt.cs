@@ -17,6 +17,9 @@ public class GameCenterInt : MonoBehaviour
 
 	public static void ReportAchi (string achi, double vale)
 	{
+		Social.ReportProgress (achi, vale, (bool success) => {
+			Debug.Log ((success ? "achievement reported: " : "achievement not reported: ") + achi);
+		});
 	}
 
 }

@@ -36,7 +36,7 @@ public class StoryClick : MonoBehaviour {
    private void startit(){
    	ScreenFader sf =FindObjectOfType<ScreenFader>();
             sf.targetmovein.z = 2.4f;
-            sf.ScreenDark (1f);
+            sf.ScreenDark (1f, -1);
        	  StartCoroutine(startstory());
    	 Destroy(audioobj);
    	 SoundDestroy.initialized=false;
