@@ -4,6 +4,7 @@
  * the fader and the four panels MukiController pauses for. It also draws strokes with the pointer.
  */
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,10 +21,15 @@ public class LevelScene
 	public GameObject book;
 
 	// Registers the builder under the scene's name and loads it; the character starts on the first tile.
-	public static LevelScene Load(string scene, params string[] tags)
+	public static LevelScene Load(string scene, params string[] tags) { return Load(scene, null, tags); }
+	// extra adds to the scene as it is built, before the engine wakes its objects.
+	public static LevelScene Load(string scene, System.Action<LevelScene> extra, params string[] tags)
 	{
 		LevelScene level = null;
-		Host.Register(scene, () => level = Build(tags));
+		Host.Register(scene, () => {
+			level = Build(tags);
+			if (extra != null) extra(level);
+		});
 		Host.LoadScene(scene);
 		return level;
 	}
@@ -144,15 +150,23 @@ public class LevelScene
 
 	public static Vector2 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
-	// Presses on the first tile, drags over the others one by one and releases.
-	public void Stroke(params int[] tileIndexes)
+	// Presses on the first tile and drags over the others one by one.
+	public void Draw(params int[] tileIndexes)
 	{
 		Host.Press(OnScreen(Top(tiles[tileIndexes[0]])));
 		Host.Step(2);
-		for (int i = 1; i < tileIndexes.Length; i++) {
-			Host.Move(OnScreen(Top(tiles[tileIndexes[i]])));
+		DragOver(tileIndexes.Skip(1).ToArray());
+	}
+	public void DragOver(params int[] tileIndexes)
+	{
+		foreach (int i in tileIndexes) {
+			Host.Move(OnScreen(Top(tiles[i])));
 			Host.Step(2);
 		}
+	}
+	public void Stroke(params int[] tileIndexes)
+	{
+		Draw(tileIndexes);
 		Host.Release();
 		Host.Step();
 	}
