@@ -20,9 +20,6 @@ public class MeshCombineUtility {
 		List<Vector2> uv = new List<Vector2>();
 		List<int> triangles = new List<int>();
 		foreach (MeshInstance combine in combines) {
-			if (combine.mesh == null) {
-				continue;
-			}
 			int offset = vertices.Count;
 			Vector3[] meshNormals = combine.mesh.normals;
 			Vector2[] meshUv = combine.mesh.uv;
