@@ -12,19 +12,6 @@ using Object = UnityEngine.Object;
 
 public class EffectsTests : GameTest
 {
-	static T Make<T>(string name, Vector3 position = new Vector3(), Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = position;
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
-	static void Load(Action build)
-	{
-		Host.Register("scene", build);
-		Host.LoadScene("scene");
-		Host.Step();
-	}
 	static Material Mat(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
 	static MeshRenderer Piece(Transform parent, Vector3 position, Mesh mesh, params Material[] materials)
 	{
@@ -46,7 +33,7 @@ public class EffectsTests : GameTest
 		CombineChildren combine = null;
 		MeshRenderer[] pieces = null;
 		Material stone = Mat("stone");
-		Load(() => {
+		Load("scene", () => {
 			combine = Make<CombineChildren>("island", new Vector3(10, 0, 0));
 			combine.transform.eulerAngles = new Vector3(0, 90, 0);
 			pieces = new[] { Piece(combine.transform, new Vector3(0, 0, 0), Triangle(), stone), Piece(combine.transform, new Vector3(0, 2, 0), Triangle(), stone) };
@@ -65,7 +52,7 @@ public class EffectsTests : GameTest
 	{
 		CombineChildren combine = null;
 		Material stone = Mat("stone"), grass = Mat("grass");
-		Load(() => {
+		Load("scene", () => {
 			combine = Make<CombineChildren>("island");
 			Mesh twoParts = Triangle();
 			twoParts.vertices = twoParts.vertices.Concat(new[] { Vector3.one }).ToArray();
@@ -86,7 +73,7 @@ public class EffectsTests : GameTest
 	public void GenLevelPlacesABlockAtEachLightPixelInsideTheBorder()
 	{
 		MazeGen maze = null;
-		Load(() => {
+		Load("scene", () => {
 			Texture2D texture = new Texture2D(6, 6);
 			for (int i = 0; i < 36; i++) texture.SetPixel(i % 6, i / 6, i == 14 ? Color.black : Color.white);
 			maze = Make<MazeGen>("maze");
@@ -105,10 +92,10 @@ public class EffectsTests : GameTest
 	public void FacebookStartsOnceAndSendsTheActivation()
 	{
 		Action build = () => Make<FaceBookInitizer>("facebook");
-		Load(build);
+		Load("scene", build);
 		Assert.True(Facebook.Unity.FB.IsInitialized);
 		Assert.Equal(1, Facebook.Unity.FB.activations);
-		Load(build);
+		Load("scene", build);
 		Assert.Equal(2, Facebook.Unity.FB.activations);
 	}
 
@@ -118,7 +105,7 @@ public class EffectsTests : GameTest
 	public void FinalBlitCopiesTheCameraPictureThroughPass3WhenPostEffectsAreOn(bool postEffects)
 	{
 		IOSPostEffects effects = null;
-		Load(() => {
+		Load("scene", () => {
 			effects = Make<IOSPostEffects>("Main Camera");
 			effects.tag = "MainCamera";
 			effects.gameObject.AddComponent<Camera>();
@@ -145,7 +132,7 @@ public class EffectsTests : GameTest
 		AnimMgr marker = null;
 		GameObject fadingIn = null, fadingOut = null;
 		CanvasGroup blink = null;
-		Load(() => {
+		Load("scene", () => {
 			Make<Camera>("Main Camera", new Vector3(0, 10, 0)).tag = "MainCamera";
 			colors = Make<MeshRenderer>("tile").gameObject.AddComponent<ColorFader>();
 			colors.GetComponent<MeshRenderer>().sharedMaterial = Mat("tile");
@@ -189,7 +176,7 @@ public class EffectsTests : GameTest
 		ScriptAnimator panel = null;
 		SetFlyTarget roll = null;
 		ParticleSystem sparks = null;
-		Load(() => {
+		Load("scene", () => {
 			panel = Make<ScriptAnimator>("panel");
 			panel.targetPos = new Vector3(0, 5, 0);
 			roll = Make<SetFlyTarget>("roll");
@@ -218,7 +205,7 @@ public class EffectsTests : GameTest
 		Renderer twoMaterials = null;
 		PathMarker marker = null;
 		Transform follower = null;
-		Load(() => {
+		Load("scene", () => {
 			locked = Make<RotateAround>("tree");
 			Make<MeshRenderer>("art", Vector3.zero, locked.transform).sharedMaterial = Mat("tree");
 			Make<Transform>("lock", Vector3.zero, locked.transform);

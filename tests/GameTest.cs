@@ -3,6 +3,7 @@
  * from a reset engine and reset game statics, and each ends with no exception logged by the game.
  */
 using System;
+using System;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -23,6 +24,21 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Assert.Empty(Host.Errors);
+	}
+
+	protected static T Make<T>(string name, Vector3 position = new Vector3(), Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = position;
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+	// Registers the scene's builder, loads it and steps one frame.
+	protected static void Load(string scene, Action build)
+	{
+		Host.Register(scene, build);
+		Host.LoadScene(scene);
+		Host.Step();
 	}
 
 	protected static bool Logged(string firebaseEvent)

@@ -14,13 +14,6 @@ public class MenuTests : GameTest
 	LevelManager levels;
 	Camera cam;
 
-	static T Make<T>(string name, Vector3 position, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = position;
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
 	static GameObject Button(string name, Vector3 position, Transform parent = null)
 	{
 		BoxCollider box = Make<BoxCollider>(name, position, parent);
@@ -66,12 +59,7 @@ public class MenuTests : GameTest
 		levels.frames = Enumerable.Range(1, frameCount).Select(i => Make<Transform>("placeholder", new Vector3(3 * i, 0, 10), row).gameObject).ToArray();
 		levels.levelTextures = Enumerable.Range(1, frameCount).Select(i => new Texture { name = "level " + i }).ToArray();
 	}
-	void Load(int frameCount)
-	{
-		Host.Register("menu", () => BuildMenu(frameCount));
-		Host.LoadScene("menu");
-		Host.Step();
-	}
+	void Load(int frameCount) { Load("menu", () => BuildMenu(frameCount)); }
 
 	void Tap(GameObject target)
 	{
@@ -186,7 +174,7 @@ public class MenuTests : GameTest
 	{
 		PlayerPrefs.SetInt("Level", 25);
 		ProgressManager progress = null;
-		Host.Register("menu", () => {
+		Load("menu", () => {
 			BuildMenu(0);
 			UniMulti um = Make<UniMulti>("unimulti", Vector3.zero);
 			um.SceneNameOverride = "game";
@@ -198,8 +186,6 @@ public class MenuTests : GameTest
 			foreach (string part in new[] { "treepoint", "textpoint_left", "textpoint_right", "origParent", "newParent" })
 				typeof(ProgressManager).GetField(part).SetValue(progress, new GameObject(part));
 		});
-		Host.LoadScene("menu");
-		Host.Step();
 		Assert.Equal("49% done", progress.progresstextmesh.text);
 		Assert.False(progress.progresstext.activeSelf);
 		Drag(700, 400);
@@ -247,9 +233,7 @@ public class MenuTests : GameTest
 	{
 		settingsScript settings = null;
 		AudioSource music = null, effect = null;
-		Host.Register("menu", () => settings = BuildSettings(out music, out effect));
-		Host.LoadScene("menu");
-		Host.Step();
+		Load("menu", () => settings = BuildSettings(out music, out effect));
 
 		Host.Press(cam.WorldToScreenPoint(new Vector3(0, 1, 10)));
 		Host.Step(3);
@@ -274,7 +258,7 @@ public class MenuTests : GameTest
 	{
 		PlayerPrefs.SetInt("_shadows", 0);
 		OptionChecks shadows = null, battery = null;
-		Host.Register("menu", () => {
+		Load("menu", () => {
 			BuildMenu(0);
 			GameObject panel = new GameObject("options panel");
 			shadows = Button("shadows", new Vector3(-1, 0, 10), panel.transform).AddComponent<OptionChecks>();
@@ -287,7 +271,6 @@ public class MenuTests : GameTest
 			solver.shdw = shadows;
 			solver.btry = battery;
 		});
-		Host.LoadScene("menu");
 		Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
 		Assert.False(shadows.checkMark.activeSelf);
 		Assert.Equal(60, Application.targetFrameRate);
@@ -318,15 +301,13 @@ public class MenuTests : GameTest
 		PlayerPrefs.SetInt("Level", 23);
 		LineRenderePoint line = null;
 		Transform[] rows = null;
-		Host.Register("menu", () => {
+		Load("menu", () => {
 			line = new GameObject("tree line").AddComponent<LineRenderePoint>();
 			line.gameObject.AddComponent<LineRenderer>();
 			line.fromObj = new GameObject("from").transform;
 			line.setoflevel = true;
 			line.treepoints = rows = Enumerable.Range(0, 5).Select(i => Make<Transform>("row " + i, new Vector3(0, i, 0))).ToArray();
 		});
-		Host.LoadScene("menu");
-		Host.Step();
 		Assert.Same(rows[2], line.toObj);
 		Assert.Equal(new Vector3(0, 2, 0), line.GetComponent<LineRenderer>().positions[1]);
 	}

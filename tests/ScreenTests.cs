@@ -17,12 +17,6 @@ public class ScreenTests : GameTest
 	const string Story1 = "Have you heard Beydo's story?\nHe'll tell you how he became what he is.";
 	Camera cam;
 
-	T Make<T>(string name, Vector3 position = new Vector3()) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = position;
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
 	T Tappable<T>(string name, Vector3 position) where T : Component
 	{
 		Make<BoxCollider>(name, position);
@@ -37,12 +31,6 @@ public class ScreenTests : GameTest
 		um.sceneUiTextFields = fields.OfType<Text>().ToArray();
 		um.sceneTextMeshFields = fields.OfType<TextMesh>().ToArray();
 		return um;
-	}
-	void Load(string scene, Action build)
-	{
-		Host.Register(scene, build);
-		Host.LoadScene(scene);
-		Host.Step();
 	}
 	void Tap(GameObject target, float dragPixels = 0)
 	{
