@@ -57,6 +57,7 @@ public class AnimMgr : MonoBehaviour {
 			mr.material.color = new Color(1f, 1f, 1f, 0f);
 			targetAlpha = 0.6f;
 			colorDamp = 1f;
+			targetColor = 1f;
 		}
 		if(secondary){
 			secondary.Anim(v3_l);

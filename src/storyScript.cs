@@ -107,6 +107,7 @@ public class storyScript : MonoBehaviour {
         Debug.Log("hidestory");
     	prevNextStoryPanel(15-currentPanel);
        
+    	nextButtonGO.SetActive(false);
     	finishButtonGO.SetActive(false);
         finishButtonGO2.SetActive(false);
         StartCoroutine(fadeout());

@@ -151,7 +151,10 @@ public class EffectsTests : GameTest
 		colors.init();
 		colors.targetColor = new Vector3(0.5f, 0.9f, 1f);
 		marker.Anim(new Vector3(0, 0, 0));
-		Host.Seconds(0.3f);
+		Host.Step(5);
+		Assert.Equal(1f, marker.GetComponent<MeshRenderer>().material.color.r, 2);
+		Host.Seconds(0.22f);
+		Assert.InRange(marker.GetComponent<MeshRenderer>().material.color.r, 0.3f, 0.9f);
 		Assert.InRange(marker.GetComponent<MeshRenderer>().material.color.a, 0.1f, 0.6f);
 		Host.Seconds(0.4f);
 		Assert.Null(fadingIn.GetComponent<AutoFadein>());

@@ -3,7 +3,6 @@
  * from a reset engine and reset game statics, and each ends with no exception logged by the game.
  */
 using System;
-using System;
 using System.Linq;
 using StandIn;
 using UnityEngine;

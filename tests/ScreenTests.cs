@@ -217,6 +217,7 @@ public class ScreenTests : GameTest
 		story.hideStory();
 		Host.Seconds(1f);
 		Assert.True(panels[15].activeSelf);
+		Assert.False(story.nextButtonGO.activeSelf);
 		Assert.False(story.finishButtonGO2.activeSelf);
 		Assert.Equal("storyboard", SceneManager.GetActiveScene().name);
 		Host.Seconds(1.1f);
