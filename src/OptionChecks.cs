@@ -1,7 +1,8 @@
 /*
  * A settings check box for one option: shadows (on at first) or the battery saver (off at first).
  * Awake reads the saved state, shows it on the check mark and applies it; SettingsSolver calls it
- * so both options hold as the menu loads. A tap flips, saves and applies it. Shadows go through
+ * so both options hold as the menu loads. A tap flips, saves and applies it; a release more than 5%
+ * of the screen width from the press is a drag and leaves it. Shadows go through
  * QualitySettings.shadows; the battery saver lowers the frame rate from 60 to 30.
  */
 using UnityEngine;
@@ -13,6 +14,7 @@ public class OptionChecks : MonoBehaviour {
 	public GameObject checkMark;
 
 	private bool isOn;
+	private Vector2 savedMouse;
 
 	string PrefKey {
 		get { return option == Option.Shadows ? "_shadows" : "_batterysaver"; }
@@ -23,7 +25,14 @@ public class OptionChecks : MonoBehaviour {
 		Apply();
 	}
 
+	void OnMouseDown() {
+		savedMouse = Input.mousePosition;
+	}
+
 	void OnMouseUp() {
+		if (Vector2.Distance(savedMouse,Input.mousePosition)> (Screen.width * 0.05f)) {
+			return;
+		}
 		isOn = !isOn;
 		PlayerPrefs.SetInt(PrefKey, isOn ? 1 : 0);
 		Apply();

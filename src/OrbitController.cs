@@ -1,9 +1,10 @@
 /*
  * The menu's camera rig. While enabled, a sideways drag moves the target track, which track eases
- * toward, kept between 0 and the last level's value; the rig turns about the world Y axis in
- * proportion to track, so the frames around it pass before the camera. xVelocity and yVelocity
- * are the drag's speeds in screens per second, easing back to 0 after release. Level n sits at
- * firstLevelTrack + n * levelStep.
+ * toward, kept between 0 and the last level's value. A scroll to a level moves track at a steady
+ * scrollSpeed a second and ends on the level's value, unless a drag takes over. The rig turns
+ * about the world Y axis in proportion to track, so the frames around it pass before the camera.
+ * xVelocity and yVelocity are the drag's speeds in screens per second, easing back to 0 after
+ * release. Level n sits at firstLevelTrack + n * levelStep.
  */
 using UnityEngine;
 
@@ -20,9 +21,11 @@ public class OrbitController : MonoBehaviour {
 	public float degreesPerTrack = 360f;
 	public float smoothTime = 0.3f;
 	public float velocityDamp = 0.2f;
+	public float scrollSpeed = 0.2f;
 
 	private float targetTrack;
 	private float trackVel;
+	private bool scrolling;
 	private float xVel;
 	private float yVel;
 	private Vector3 lastMouse;
@@ -39,6 +42,8 @@ public class OrbitController : MonoBehaviour {
 
 	public float ScrollToTargetLevel(int level) {
 		targetTrack = Mathf.Clamp(LevelTrack(level), 0f, LevelTrack(lastLevel));
+		scrolling = true;
+		trackVel = 0f;
 		return Mathf.Abs(targetTrack - track);
 	}
 
@@ -55,12 +60,17 @@ public class OrbitController : MonoBehaviour {
 			lastMouse = Input.mousePosition;
 			xVelocity = delta.x / Screen.width / Time.unscaledDeltaTime;
 			yVelocity = delta.y / Screen.height / Time.unscaledDeltaTime;
+			if (delta.x != 0f) scrolling = false;
 			targetTrack = Mathf.Clamp(targetTrack - delta.x / Screen.width * trackPerScreen, 0f, LevelTrack(lastLevel));
 		} else {
 			xVelocity = Mathf.SmoothDamp(xVelocity, 0f, ref xVel, velocityDamp);
 			yVelocity = Mathf.SmoothDamp(yVelocity, 0f, ref yVel, velocityDamp);
 		}
-		track = Mathf.SmoothDamp(track, targetTrack, ref trackVel, smoothTime);
+		if (scrolling) {
+			track = Mathf.MoveTowards(track, targetTrack, scrollSpeed * Time.deltaTime);
+		} else {
+			track = Mathf.SmoothDamp(track, targetTrack, ref trackVel, smoothTime);
+		}
 		transform.rotation = Quaternion.AngleAxis(track * degreesPerTrack, Vector3.up) * startRotation;
 	}
 }

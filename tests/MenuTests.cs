@@ -122,8 +122,13 @@ public class MenuTests : GameTest
 		Tap(levels.frames[1]);
 		Assert.True(Logged("levelstarted_3"));
 		Assert.True(Sent("levelstarted", "levelNo", 3));
-		Host.Seconds(2f);
-		Assert.InRange(OrbitController.track, 0.235f, 0.245f);
+		CamZoomEffect zoom = Object.FindObjectOfType<CamZoomEffect>();
+		Host.Seconds(0.6f);
+		Assert.InRange(OrbitController.track, 0.11f, 0.13f);
+		for (int i = 0; i < 60 && !zoom.doAnim; i++) Host.Step();
+		Assert.True(zoom.doAnim);
+		Assert.Equal(0.2f + 2 * 0.02f, OrbitController.track);
+		Host.Seconds(0.8f);
 		Assert.True(cam.fieldOfView < 20f);
 		Assert.Equal("menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Host.Seconds(4f);
@@ -132,15 +137,17 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ContinueScrollsToTheNewestLevel()
+	public void ContinueScrollsToTheNewestLevelAndTurnsItsFrameOver()
 	{
-		PlayerPrefs.SetInt("Level", 6);
-		Load(0);
+		PlayerPrefs.SetInt("Level", 1);
+		Load(1);
 		GameObject cont = Button("continue", new Vector3(0, -2, 10));
 		cont.AddComponent<MouseClick>().oc = orbit;
 		Tap(cont);
-		Host.Seconds(2f);
-		Assert.InRange(OrbitController.track, 0.295f, 0.305f);
+		Host.Seconds(1.1f);
+		Assert.Equal(0.2f, OrbitController.track);
+		Assert.Equal("turnanim", levels.mainFrame.GetComponent<Animation>().playing);
+		Assert.Null(levels.frames[0].GetComponent<Animation>().playing);
 	}
 
 	[Fact]
@@ -254,7 +261,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void OptionsApplyAsTheMenuLoadsAndFlipOnATap()
+	public void OptionsApplyAsTheMenuLoadsAndFlipOnATapButNotOnASlide()
 	{
 		PlayerPrefs.SetInt("_shadows", 0);
 		OptionChecks shadows = null, battery = null;
@@ -284,6 +291,11 @@ public class MenuTests : GameTest
 		Assert.Equal(30, Application.targetFrameRate);
 		Assert.True(battery.checkMark.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("_batterysaver"));
+
+		float x = cam.WorldToScreenPoint(battery.transform.position).x;
+		Drag(x, x + 150f);
+		Assert.True(battery.checkMark.activeSelf);
+		Assert.Equal(30, Application.targetFrameRate);
 	}
 
 	[Fact]
