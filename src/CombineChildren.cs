@@ -100,6 +100,8 @@ public class CombineChildren : MonoBehaviour
 					go.AddComponent(typeof(MeshFilter));
 					go.AddComponent<MeshRenderer>();
 					go.GetComponent<Renderer>().material = (Material)de.Key;
+					go.GetComponent<Renderer>().castShadows = castShadows;
+					go.GetComponent<Renderer>().receiveShadows = receiveShadows;
 					MeshFilter filter = (MeshFilter)go.GetComponent(typeof(MeshFilter));					
 					filter.mesh = MeshCombineUtility.Combine(instances, generateTriangleStrips);
       			}

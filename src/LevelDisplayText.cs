@@ -25,6 +25,7 @@ public class LevelDisplayText : MonoBehaviour {
         text.color = new Color(1f,1f,1f,0f);
         timer = 0f;
         currentAlpha = 0f;
+        targetAlpha = 1f;
     }
 
     void Update() {

@@ -77,7 +77,7 @@ public class LogicItem : MonoBehaviour
 
             createdObjectOffset = new Vector3(-0.5f, 1.1f, -0.5f);
             angleup = 0;
-            if (ri.transform.eulerAngles.x > -80)
+            if (Mathf.DeltaAngle(0f, ri.transform.eulerAngles.x) > -80)
             {
                 rotQuat = Quaternion.Euler(angleup, -ri.transform.eulerAngles.y, 0);
             }
@@ -231,7 +231,7 @@ public class LogicItem : MonoBehaviour
 		if(!ri && !li && !prop) {
 			return;
 		}
-        if(activated) {
+        if(activated && !go) {
             return;
         }
 

@@ -27,7 +27,7 @@ public class MazeGen : MonoBehaviour {
 		sZ = 0;
 		crow = 0;
 		sX = -((Texture2D)mazeTexture).width /2;
-		sZ = ((Texture2D)mazeTexture).height /2;
+		sZ = -((Texture2D)mazeTexture).height /2;
 
 		Color[] px = ((Texture2D)mazeTexture).GetPixels();
 		for (int i  = 0; i < px.Length; i++) {
@@ -45,7 +45,7 @@ public class MazeGen : MonoBehaviour {
 			if(crow == ((Texture2D)mazeTexture).width){
 				crow =0;
 				sX = -((Texture2D)mazeTexture).width /2;
-				sZ--;
+				sZ++;
 			}
 		}
 	}

@@ -29,7 +29,7 @@ public class Propeller : MonoBehaviour {
 
 			timer += Time.deltaTime / time;
 			if(timer>=1) {
-				timer = time;
+				timer = 1;
 				update = false;
 				target = 10f;
 			}

@@ -10,6 +10,6 @@ public class RandomRotate : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		transform.Rotate(randomRot*(Time.deltaTime * 0.5f / Time.timeScale));
+		transform.Rotate(randomRot*(Time.unscaledDeltaTime * 0.5f));
 	}
 }

@@ -70,7 +70,7 @@ public class ScreenFader : MonoBehaviour
 					UnityEngine.SceneManagement.SceneManager.LoadScene ("level_" + lvl);
 				}
 			}
-			timer += Time.deltaTime / (2) / Time.timeScale;
+			timer += Time.unscaledDeltaTime / (2);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 /*
  * Eases position and scale toward what SetTarget gives and stays idle until a target exists.
- * Dividing deltaTime by timeScale keeps a real-time pace: a 0.01 step at timeScale 0.5 counts as
- * 0.02.
+ * Unscaled deltaTime keeps a real-time pace, also while timeScale is 0.
  */
 using UnityEngine;
 
@@ -19,8 +18,8 @@ public class SetFlyTarget : MonoBehaviour {
 	}
 	void Update () {
         if (targetPos) {
-            transform.position = Vector3.SmoothDamp(transform.position, targetPos.position, ref refPos, 0.3f, 1000f, Time.deltaTime/Time.timeScale);
-            transform.localScale = Vector3.SmoothDamp(transform.localScale, targetScale, ref refScale, 0.3f, 1000f, Time.deltaTime/Time.timeScale);
+            transform.position = Vector3.SmoothDamp(transform.position, targetPos.position, ref refPos, 0.3f, 1000f, Time.unscaledDeltaTime);
+            transform.localScale = Vector3.SmoothDamp(transform.localScale, targetScale, ref refScale, 0.3f, 1000f, Time.unscaledDeltaTime);
         }
 	}
 }

@@ -92,7 +92,7 @@ public class settingsScript : MonoBehaviour {
 					break;
 				case 1:
 					if(colliding && !hit.collider.name.Contains("okText")) {
-						volume = ((Camera.main.transform.parent.InverseTransformPoint (hit.point)).x-minslidex)/((maxslidex - minslidex) / 2f) - 0.5f;
+						volume = Mathf.Clamp01(((Camera.main.transform.parent.InverseTransformPoint (hit.point)).x-minslidex)/((maxslidex - minslidex) / 2f) - 0.5f);
 					} else {
 						state = 2;
 					}

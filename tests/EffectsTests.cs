@@ -85,7 +85,7 @@ public class EffectsTests : GameTest
 		Vector3[] blocks = lab.Cast<Transform>().Select(t => t.position).ToArray();
 		Assert.Equal(8, blocks.Length);
 		Assert.All(blocks, b => Assert.True(Math.Abs(b.x) <= 1 && Math.Abs(b.z) <= 1 && b.y == 0));
-		Assert.DoesNotContain(new Vector3(-1, 0, 1), blocks);
+		Assert.DoesNotContain(new Vector3(-1, 0, -1), blocks);
 	}
 
 	[Fact]
@@ -179,19 +179,31 @@ public class EffectsTests : GameTest
 		ScriptAnimator panel = null;
 		SetFlyTarget roll = null;
 		ParticleSystem sparks = null;
+		RandomRotate spin = null;
+		ScreenFader fader = null;
 		Load("scene", () => {
 			panel = Make<ScriptAnimator>("panel");
 			panel.targetPos = new Vector3(0, 5, 0);
 			roll = Make<SetFlyTarget>("roll");
 			sparks = Make<ParticleSystem>("sparks");
 			sparks.gameObject.AddComponent<UnscaledTimeParticle>();
+			spin = Make<RandomRotate>("spin");
+			fader = Make<ScreenFader>("fader");
+			fader.faderObj = new GameObject("black");
+			fader.faderimg = fader.faderObj.AddComponent<UnityEngine.UI.Image>();
 		});
 		Host.Step();
 		Assert.Equal(0f, sparks.simulatedTime);
-		Time.timeScale = 0.0001f;
+		Time.timeScale = 0f;
 		panel.Toggle();
 		roll.SetTarget(panel.transform, Vector3.one * 0.5f);
+		fader.ScreenDark(0f, -1);
+		Host.Step();
+		Assert.False(float.IsNaN(roll.transform.position.y));
 		Host.Seconds(2f);
+		Assert.False(fader.faderObj.activeSelf);
+		Assert.False(float.IsNaN(spin.transform.rotation.w));
+		Assert.NotEqual(Quaternion.identity.w, spin.transform.rotation.w);
 		Assert.Equal(5f, panel.transform.localPosition.y, 1);
 		Assert.Equal(5f, roll.transform.position.y, 1);
 		Assert.Equal(0.5f, roll.transform.localScale.x, 1);
