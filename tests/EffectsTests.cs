@@ -188,9 +188,7 @@ public class EffectsTests : GameTest
 			sparks = Make<ParticleSystem>("sparks");
 			sparks.gameObject.AddComponent<UnscaledTimeParticle>();
 			spin = Make<RandomRotate>("spin");
-			fader = Make<ScreenFader>("fader");
-			fader.faderObj = new GameObject("black");
-			fader.faderimg = fader.faderObj.AddComponent<UnityEngine.UI.Image>();
+			fader = MakeFader();
 		});
 		Host.Step();
 		Assert.Equal(0f, sparks.simulatedTime);

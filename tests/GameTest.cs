@@ -32,6 +32,14 @@ public abstract class GameTest : IDisposable
 		go.transform.localPosition = position;
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
+	// A ScreenFader with the black image that it fades.
+	protected static ScreenFader MakeFader()
+	{
+		ScreenFader fader = Make<ScreenFader>("fader");
+		fader.faderObj = new GameObject("black");
+		fader.faderimg = fader.faderObj.AddComponent<UnityEngine.UI.Image>();
+		return fader;
+	}
 	// Registers the scene's builder, loads it and steps one frame.
 	protected static void Load(string scene, Action build)
 	{

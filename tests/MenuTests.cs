@@ -33,9 +33,7 @@ public class MenuTests : GameTest
 		orbit = Make<OrbitController>("rig", Vector3.zero);
 		cam = Make<Camera>("Main Camera", Vector3.zero, orbit.transform);
 		cam.tag = "MainCamera";
-		ScreenFader fader = Make<ScreenFader>("fader", Vector3.zero);
-		fader.faderObj = new GameObject("black");
-		fader.faderimg = fader.faderObj.AddComponent<Image>();
+		MakeFader();
 		CamZoomEffect zoom = Make<CamZoomEffect>("zoom", Vector3.zero);
 		zoom.cam = cam;
 		zoom.fxImage = Make<Image>("fx", Vector3.zero);

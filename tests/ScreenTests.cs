@@ -232,9 +232,7 @@ public class ScreenTests : GameTest
 			cam = Make<Camera>("Main Camera", new Vector3(0, 0, -10));
 			cam.tag = "MainCamera";
 			Make<SoundDestroy>("music maker").menumusic = new GameObject("music prefab");
-			ScreenFader fader = Make<ScreenFader>("fader");
-			fader.faderObj = new GameObject("black");
-			fader.faderimg = fader.faderObj.AddComponent<Image>();
+			MakeFader();
 			click = Tappable<StoryClick>("story button", Vector3.zero);
 		});
 		Host.LoadScene("menu");
