@@ -71,9 +71,9 @@ public class CharacterInteraction : MonoBehaviour {
 		}
 		Vector3 diff = head.transform.position-lookAt;
 		float angle = Mathf.Atan2(diff.z, diff.x);
-		// 57.29578 converts radians to degrees; a target along +X from the head gives diff.z 0 and
-		// negative diff.x, so angle is pi and the yaw is 0.
-		targetRotationY = 180f + 57.29578f*-angle;
+		// A target along +X from the head gives diff.z 0 and negative diff.x, so angle is pi and
+		// the yaw is 0.
+		targetRotationY = 180f + Mathf.Rad2Deg*-angle;
 		
 		
 		float h = head.transform.position.y-lookAt.y;
@@ -85,9 +85,9 @@ public class CharacterInteraction : MonoBehaviour {
 		
 		
 		if(lookAt.y > head.transform.position.y)
-			targetRotationY2 = 57.29578f*angle2;
+			targetRotationY2 = Mathf.Rad2Deg*angle2;
 		else
-			targetRotationY2 = 180f+57.29578f*angle2;
+			targetRotationY2 = 180f+Mathf.Rad2Deg*angle2;
 		
 		while(currentRotationY-targetRotationY > 180f)currentRotationY-= 360;
 			

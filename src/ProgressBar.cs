@@ -19,7 +19,7 @@ public class ProgressBar : MonoBehaviour {
 		int curVal = maxVal - GameObject.FindGameObjectsWithTag ("grass").Length;
 		fillText.text = curVal + "/" + maxVal;
 		v3 = fill.localScale;
-		v3.x = Mathf.Min (1, (float)curVal / (float)maxVal);
+		v3.x = Mathf.Min (1, (float)curVal / maxVal);
 	}
 	
 	// Update is called once per frame

@@ -13,7 +13,7 @@ public class SoundDestroy : MonoBehaviour {
 	void Awake () {
 		
 	if(!GameObject.Find("menumusic")){
-	GameObject go=(GameObject)GameObject.Instantiate(menumusic);
+	GameObject go=GameObject.Instantiate(menumusic);
 	go.name="menumusic";
 	GameObject.DontDestroyOnLoad(go);
 	}

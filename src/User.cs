@@ -2,7 +2,6 @@
  * Holds a user id and converts it into a string-to-object dictionary with the single key "uid".
  */
 using System.Collections.Generic;
-using System.Collections.Generic;
 
 
 public class User {
