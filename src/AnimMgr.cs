@@ -10,9 +10,9 @@ using UnityEngine;
 
 public class AnimMgr : MonoBehaviour {
 
-	private float refvel = 0.0f;
+	private float alphaRef = 0.0f;
 	private float colorRef = 0.0f;
-	private Vector3 refVel = Vector3.zero;
+	private Vector3 scaleRef = Vector3.zero;
 	
 	public Vector3 origScale = new Vector3(0.02f, 0.02f, 0.02f);
 	public Vector3 targetScale = new Vector3(0.12f, 0.12f, 0.12f);
@@ -46,8 +46,8 @@ public class AnimMgr : MonoBehaviour {
 	
 	public void Anim(Vector3 v3_l){
 		timer = 0.0f;
-		refvel = 0.0f;
-		refVel = Vector3.zero;
+		alphaRef = 0.0f;
+		scaleRef = Vector3.zero;
 		v3 = v3_l;
 	
 		transform.localScale = origScale;
@@ -78,14 +78,14 @@ public class AnimMgr : MonoBehaviour {
 		}
 		if(!isField){
 			
-			transform.localScale = Vector3.SmoothDamp(transform.localScale, targetScale, ref refVel, speedSize);
+			transform.localScale = Vector3.SmoothDamp(transform.localScale, targetScale, ref scaleRef, speedSize);
 			
-			mr.material.color = new Color(colorDamp,colorDamp,colorDamp, Mathf.SmoothDamp(mr.material.color.a, targetAlpha, ref refvel, speedColor));
+			mr.material.color = new Color(colorDamp,colorDamp,colorDamp, Mathf.SmoothDamp(mr.material.color.a, targetAlpha, ref alphaRef, speedColor));
 		}else{
 			timer+= Time.deltaTime;
-			transform.localScale = Vector3.SmoothDamp(transform.localScale, targetScale, ref refVel, speedSize);
+			transform.localScale = Vector3.SmoothDamp(transform.localScale, targetScale, ref scaleRef, speedSize);
 			colorDamp = Mathf.SmoothDamp(colorDamp, targetColor, ref colorRef, 0.3f);
-			mr.material.color = new Color(colorDamp,colorDamp,colorDamp, Mathf.SmoothDamp(mr.material.color.a, targetAlpha, ref refvel, speedColor));
+			mr.material.color = new Color(colorDamp,colorDamp,colorDamp, Mathf.SmoothDamp(mr.material.color.a, targetAlpha, ref alphaRef, speedColor));
 			if(timer >= 0.1f)targetColor = 0.0f;	
 			if(timer >= 1.0f){targetColor = 0.0f;targetAlpha = 0.0f;}
 		}

@@ -104,18 +104,18 @@ public class CharacterInteraction : MonoBehaviour {
 		
 		// Head yaw target minus body yaw plus 90, wrapped to -180..179; beyond 45 either way the
 		// body turns that way, e.g. target 300 and body 30 give 360, wrapped to 0, so no turn.
-		int angle_F = (int)targetRotationY - (int)transform.eulerAngles.y + 90;
+		int turnAngle = (int)targetRotationY - (int)transform.eulerAngles.y + 90;
 		
 		
-				while (angle_F < -180){
-					angle_F += 360;}
-				while (angle_F >= 180){
-					angle_F -= 360;}
-					if(angle_F > 45){
+				while (turnAngle < -180){
+					turnAngle += 360;}
+				while (turnAngle >= 180){
+					turnAngle -= 360;}
+					if(turnAngle > 45){
 						gameObject.GetComponent<thirdController>().m_TurnAmount = 1;
 						gameObject.GetComponent<thirdController>().m_ForwardAmount = -1;
 					}
-					else if(angle_F < -45){
+					else if(turnAngle < -45){
 						gameObject.GetComponent<thirdController>().m_TurnAmount = -1;
 						gameObject.GetComponent<thirdController>().m_ForwardAmount = -1;
 					}else{

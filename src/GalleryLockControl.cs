@@ -20,9 +20,9 @@ public class GalleryLockControl : MonoBehaviour {
 		string items = PlayerPrefs.GetString("gallery_items", "0000000000");
 		string seen = PlayerPrefs.GetString("gallery_items_seen", "0000000000");
 		int i = 0;
-		foreach (var _unc in items){
+		foreach (var item in items){
 		
-			allUnlockables[i].isEnabled = _unc.Equals('1');
+			allUnlockables[i].isEnabled = item.Equals('1');
 			if(allUnlockables[i].isEnabled){
 			unlockeds++;
 			allNews[i].SetActive(seen[i].Equals('0'));
@@ -33,12 +33,12 @@ public class GalleryLockControl : MonoBehaviour {
 		i = 0;
 		for (int j = 0; j < allTrees.Length; j++) {
 			
-			bool bool1 = items[i].Equals('1');
+			bool firstCollected = items[i].Equals('1');
 			i++;
-			bool bool2 = items[i].Equals('1');
+			bool secondCollected = items[i].Equals('1');
 			i++;
 			
-			allTrees[j].isEnabled = (bool1 && bool2);
+			allTrees[j].isEnabled = (firstCollected && secondCollected);
 		}
 	}
 	

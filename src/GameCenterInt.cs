@@ -15,9 +15,9 @@ public class GameCenterInt : MonoBehaviour
 		}
 	}
 
-	public static void ReportAchi (string achi, double vale)
+	public static void ReportAchi (string achi, double progress)
 	{
-		Social.ReportProgress (achi, vale, (bool success) => {
+		Social.ReportProgress (achi, progress, (bool success) => {
 			Debug.Log ((success ? "achievement reported: " : "achievement not reported: ") + achi);
 		});
 	}

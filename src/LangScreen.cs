@@ -66,8 +66,8 @@ public class LangScreen : MonoBehaviour {
 
         // A stored 1 means a language was already picked. cfade starts at 1 so the screen is
         // already black while the next scene loads.
-        int studID = PlayerPrefs.GetInt("_langselected",0);
-		if (studID ==1) {
+        int langSelected = PlayerPrefs.GetInt("_langselected",0);
+		if (langSelected ==1) {
 			cfade = 1f;
 			nextScene();
 		} else {
@@ -80,14 +80,14 @@ public class LangScreen : MonoBehaviour {
     }
 
     /// <summary>
-    /// Builds a string of lengthi characters, each drawn uniformly from the 62 letters and digits.
-    /// The int form of Random.Range excludes its upper bound, so every index stays inside res.
+    /// Builds a string of length characters, each drawn uniformly from the 62 letters and digits.
+    /// The int form of Random.Range excludes its upper bound, so every index stays inside chars.
     /// </summary>
-    string getRandID(int lengthi) {
-        string res = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
-        char [] arr = new char[lengthi];
+    string getRandID(int length) {
+        string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+        char [] arr = new char[length];
         for (int i=0;i<arr.Length;i++) {
-            arr[i] = res[UnityEngine.Random.Range(0,res.Length)];
+            arr[i] = chars[UnityEngine.Random.Range(0,chars.Length)];
         }
         return new string(arr);
     }
@@ -123,10 +123,10 @@ public class LangScreen : MonoBehaviour {
     void SetLoading() {
 		doupd = true;
         loadinganim.SetActive(true);
-        StartCoroutine(ienum());
+        StartCoroutine(loadAfterDelay());
     }
 
-    public IEnumerator ienum() {
+    public IEnumerator loadAfterDelay() {
         yield return new WaitForSeconds(0.5f);
         // A stored _storyboard of 1 loads the menu; any other value, including the default 0,
         // loads the storyboard scene.

@@ -54,11 +54,11 @@ public class LevelStart : MonoBehaviour {
 	}
 
 	IEnumerator screenSwitch(int selectedLevel) {
-		float fce = oc.ScrollToTargetLevel(selectedLevel);
-		Debug.Log(fce);
+		float scrollDistance = oc.ScrollToTargetLevel(selectedLevel);
+		Debug.Log(scrollDistance);
 		// The wait is 0.05 s plus five times the value ScrollToTargetLevel returns, so the zoom
 		// starts after the scroll. For example, 0.1 gives 0.55 s.
-		yield return new WaitForSeconds(0.05f+fce*5f);
+		yield return new WaitForSeconds(0.05f+scrollDistance*5f);
 		cze.SetTarget(this.transform);
 		yield return new WaitForSeconds(0.3f);
 		FindObjectOfType<ScreenFader>().ScreenDark(1f,selectedLevel);

@@ -106,11 +106,11 @@ public class LogicItem : MonoBehaviour
         {
             liObj = Instantiate(ri.gameObject);
             liObj.transform.parent = ri.transform.parent;
-            Vector3 abc = ri.transform.position;
-            abc.x -= 0.02f;
-            abc.z -= 0.02f;
-            abc.y += 0.03f;
-            liObj.transform.position = abc;
+            Vector3 ghostPos = ri.transform.position;
+            ghostPos.x -= 0.02f;
+            ghostPos.z -= 0.02f;
+            ghostPos.y += 0.03f;
+            liObj.transform.position = ghostPos;
             liObj.transform.rotation = ri.transform.rotation;
             liObj.transform.localScale = ri.transform.localScale;
             foreach (MeshRenderer mRend in liObj.gameObject.GetComponentsInChildren<MeshRenderer>())
@@ -121,13 +121,13 @@ public class LogicItem : MonoBehaviour
                     mat.SetColor("_Color", new Color(0.15f, 0.15f, 0.15f, 0.0f));
                 }
             }
-            foreach (BoxCollider mRend in liObj.gameObject.GetComponentsInChildren<BoxCollider>())
+            foreach (BoxCollider col in liObj.gameObject.GetComponentsInChildren<BoxCollider>())
             {
-                mRend.enabled = false;
+                col.enabled = false;
             }
-            foreach (MeshCollider mRend in liObj.gameObject.GetComponentsInChildren<MeshCollider>())
+            foreach (MeshCollider col in liObj.gameObject.GetComponentsInChildren<MeshCollider>())
             {
-                mRend.enabled = false;
+                col.enabled = false;
             }
             liObj.AddComponent<AutoFadein>();
             liObj.GetComponent<RotationItem>().Activate();
@@ -138,10 +138,10 @@ public class LogicItem : MonoBehaviour
 
             liObj = Instantiate(li.gameObject);
             liObj.transform.parent = li.transform.parent;
-            Vector3 abc = li.transform.position;
-            abc.x -= 0.02f;
-            abc.z -= 0.02f;
-            liObj.transform.position = abc;
+            Vector3 ghostPos = li.transform.position;
+            ghostPos.x -= 0.02f;
+            ghostPos.z -= 0.02f;
+            liObj.transform.position = ghostPos;
             liObj.transform.rotation = li.transform.rotation;
             liObj.transform.localScale = li.transform.localScale;
             foreach (MeshRenderer mRend in liObj.gameObject.GetComponentsInChildren<MeshRenderer>())
@@ -152,13 +152,13 @@ public class LogicItem : MonoBehaviour
                     mat.SetColor("_Color", new Color(0.15f, 0.15f, 0.15f, 0.0f));
                 }
             }
-            foreach (BoxCollider mRend in liObj.gameObject.GetComponentsInChildren<BoxCollider>())
+            foreach (BoxCollider col in liObj.gameObject.GetComponentsInChildren<BoxCollider>())
             {
-                mRend.enabled = false;
+                col.enabled = false;
             }
-            foreach (MeshCollider mRend in liObj.gameObject.GetComponentsInChildren<MeshCollider>())
+            foreach (MeshCollider col in liObj.gameObject.GetComponentsInChildren<MeshCollider>())
             {
-                mRend.enabled = false;
+                col.enabled = false;
             }
             liObj.AddComponent<AutoFadein>();
             liObj.GetComponent<LevitationItem>().targetY += 0.02f;

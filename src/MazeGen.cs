@@ -18,7 +18,7 @@ public class MazeGen : MonoBehaviour {
 	}
 
 	[ContextMenu("Gen level")]
-	void DoSomething () {
+	void GenLevel () {
 		GameObject lab = new GameObject("lab");
 		lab.transform.position = Vector3.zero;
 		lab.transform.localScale =Vector3.one;

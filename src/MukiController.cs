@@ -109,7 +109,7 @@ public class MukiController : MonoBehaviour {
 	public GameObject uibtn2;
 
 
-	IEnumerator delayedDrop(float droptime, GameObject obi) {
+	IEnumerator delayedDrop(float droptime, GameObject tile) {
 
 		ProgressBar.instance.SetProgress();
 		// find any grass left
@@ -129,18 +129,18 @@ public class MukiController : MonoBehaviour {
 
 
 		float timerl = 0;
-		Material mate = obi.GetComponent<MeshRenderer>().material;
+		Material mat = tile.GetComponent<MeshRenderer>().material;
 		while(timerl<0.6f) {
 			timerl += 0.04f;
-			obi.transform.localScale -= new Vector3(0,0,0.0025f);
-			mate.SetFloat("_GS", 1 - timerl);
+			tile.transform.localScale -= new Vector3(0,0,0.0025f);
+			mat.SetFloat("_GS", 1 - timerl);
 			yield return new WaitForSeconds(0.01f);
 		}
-		Rigidbody rbee = obi.GetComponentInChildren<Rigidbody>();
-		if(rbee) {
-			Destroy(rbee);
+		Rigidbody body = tile.GetComponentInChildren<Rigidbody>();
+		if(body) {
+			Destroy(body);
 		}
-		obi.AddComponent<Rigidbody>();
+		tile.AddComponent<Rigidbody>();
 	}
 
 	public GameObject bookObj;
@@ -185,10 +185,10 @@ public class MukiController : MonoBehaviour {
 			levelFailedPanel.GetComponent<ScriptAnimator>().Show();
 
 		}
-		Vector3 fwpos = transform.position + new Vector3(0,0.5f,0);
-		Vector3 fhpos = fwpos - (transform.position - new Vector3(0,2,0));
+		Vector3 origin = transform.position + new Vector3(0,0.5f,0);
+		Vector3 direction = origin - (transform.position - new Vector3(0,2,0));
 		RaycastHit hit;
-		if(Physics.Raycast(fwpos,-fhpos,out hit,1,layers)) {
+		if(Physics.Raycast(origin,-direction,out hit,1,layers)) {
 
 			if(hit.transform.tag.Equals("point")) {
 
@@ -228,12 +228,12 @@ public class MukiController : MonoBehaviour {
 							StartCoroutine(delayedDrop(0.3f,lastObject));
 
 							if(!lastObject.transform.GetComponent<ColorFader>()) {
-								ColorFader ffd = lastObject.transform.gameObject.AddComponent<ColorFader>();
-								ffd.init();
-								ffd.targetColor = new Vector3(0.6f,0.6f,0.6f);
+								ColorFader cf = lastObject.transform.gameObject.AddComponent<ColorFader>();
+								cf.init();
+								cf.targetColor = new Vector3(0.6f,0.6f,0.6f);
 							} else {
-								ColorFader ffd = lastObject.transform.gameObject.GetComponent<ColorFader>();
-								ffd.targetColor = new Vector3(0.6f,0.6f,0.6f);
+								ColorFader cf = lastObject.transform.gameObject.GetComponent<ColorFader>();
+								cf.targetColor = new Vector3(0.6f,0.6f,0.6f);
 							}
 
 							GetComponent<AudioSource>().PlayOneShot(fallenSfx[UnityEngine.Random.Range(0, fallenSfx.Length)],0.6f);
@@ -247,12 +247,12 @@ public class MukiController : MonoBehaviour {
 							StartCoroutine(delayedDrop(0.3f,lastObject));
 
 							if(!lastObject.transform.GetComponent<ColorFader>()) {
-								ColorFader ffd = lastObject.transform.gameObject.AddComponent<ColorFader>();
-								ffd.init();
-								ffd.targetColor = new Vector3(0.6f,0.6f,0.6f);
+								ColorFader cf = lastObject.transform.gameObject.AddComponent<ColorFader>();
+								cf.init();
+								cf.targetColor = new Vector3(0.6f,0.6f,0.6f);
 							} else {
-								ColorFader ffd = lastObject.transform.gameObject.GetComponent<ColorFader>();
-								ffd.targetColor = new Vector3(0.6f,0.6f,0.6f);
+								ColorFader cf = lastObject.transform.gameObject.GetComponent<ColorFader>();
+								cf.targetColor = new Vector3(0.6f,0.6f,0.6f);
 							}
 
 							GetComponent<AudioSource>().PlayOneShot(fallenSfx[UnityEngine.Random.Range(0, fallenSfx.Length)],0.6f);
@@ -266,12 +266,12 @@ public class MukiController : MonoBehaviour {
 
 						//hack ColorFader
 						if(!hit.transform.GetComponent<ColorFader>()) {
-							ColorFader ffd = hit.transform.gameObject.AddComponent<ColorFader>();
-							ffd.init();
-							ffd.targetColor = new Vector3(1f,1f,1f);
+							ColorFader cf = hit.transform.gameObject.AddComponent<ColorFader>();
+							cf.init();
+							cf.targetColor = new Vector3(1f,1f,1f);
 						} else {
-							ColorFader ffd = hit.transform.gameObject.GetComponent<ColorFader>();
-							ffd.targetColor = new Vector3(1f,1f,1f);
+							ColorFader cf = hit.transform.gameObject.GetComponent<ColorFader>();
+							cf.targetColor = new Vector3(1f,1f,1f);
 						}
 
 						if(!lastObject.transform.tag.Equals("levitation")) {
@@ -279,12 +279,12 @@ public class MukiController : MonoBehaviour {
 							StartCoroutine(delayedDrop(0.3f,lastObject));
 
 							if(!lastObject.transform.GetComponent<ColorFader>()) {
-								ColorFader ffd = lastObject.transform.gameObject.AddComponent<ColorFader>();
-								ffd.init();
-								ffd.targetColor = new Vector3(0.6f,0.6f,0.6f);
+								ColorFader cf = lastObject.transform.gameObject.AddComponent<ColorFader>();
+								cf.init();
+								cf.targetColor = new Vector3(0.6f,0.6f,0.6f);
 							} else {
-								ColorFader ffd = lastObject.transform.gameObject.GetComponent<ColorFader>();
-								ffd.targetColor = new Vector3(0.6f,0.6f,0.6f);
+								ColorFader cf = lastObject.transform.gameObject.GetComponent<ColorFader>();
+								cf.targetColor = new Vector3(0.6f,0.6f,0.6f);
 							}
 
 							GetComponent<AudioSource>().PlayOneShot(fallenSfx[UnityEngine.Random.Range(0,fallenSfx.Length)],0.6f);

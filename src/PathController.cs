@@ -23,9 +23,9 @@ public class PathController : MonoBehaviour
 	public bool isDown = false;
 	public LayerMask detectPathpointer;
 
-	Vector3 deltaM = new Vector3();
-	RaycastHit hite;
-	RaycastHit hited;
+	Vector3 strokePos = new Vector3();
+	RaycastHit pointerHit;
+	RaycastHit itemHit;
 	private bool processed = true;
 
 
@@ -33,7 +33,7 @@ public class PathController : MonoBehaviour
 
 	public List<LogicItem> pushedItem = new List<LogicItem>();
 
-	Vector3 lasthitted;
+	Vector3 lastPointPos;
 	int lastSelector = -1;
 
 	List<LogicItem> lastItems = new List<LogicItem>();
@@ -57,29 +57,29 @@ public class PathController : MonoBehaviour
 
 			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			// detect pusher
-			if (Physics.SphereCast (ray, 0.1f, out hited, Mathf.Infinity))
+			if (Physics.SphereCast (ray, 0.1f, out itemHit, Mathf.Infinity))
 			{
 					
-				if (hited.transform.tag.Equals ("mousedetect"))
+				if (itemHit.transform.tag.Equals ("mousedetect"))
 				{
 										
 					CamMovement.instance.dragEnabled = true;
 					return;
 				}
 				CamMovement.instance.dragEnabled = false;
-				if (hited.transform.GetComponentsInParent<LogicItem> ().Length > 0)
+				if (itemHit.transform.GetComponentsInParent<LogicItem> ().Length > 0)
 				{
 
-					for (int i = 0; i < hited.transform.GetComponentsInParent<LogicItem> ().Length; i++)
+					for (int i = 0; i < itemHit.transform.GetComponentsInParent<LogicItem> ().Length; i++)
 					{
-						hited.transform.GetComponentsInParent<LogicItem> () [i].BuildPath ();
-						pushedItem.Add (hited.transform.GetComponentsInParent<LogicItem> () [i]);
+						itemHit.transform.GetComponentsInParent<LogicItem> () [i].BuildPath ();
+						pushedItem.Add (itemHit.transform.GetComponentsInParent<LogicItem> () [i]);
 					}
 				}
 			}
 					
 			ray = Camera.main.ScreenPointToRay (Input.mousePosition);
-			if (Physics.Raycast (ray, out hite, Mathf.Infinity, detectPathpointer))
+			if (Physics.Raycast (ray, out pointerHit, Mathf.Infinity, detectPathpointer))
 			{
 
 				isDown = true;
@@ -101,9 +101,9 @@ public class PathController : MonoBehaviour
 					}
 				}
 							
-				deltaM = pathCurrentPos;
+				strokePos = pathCurrentPos;
 				pointList.Add (new PathPoint (null, (pathCurrentPos), Vector3.zero));
-				lasthitted = (pathCurrentPos);
+				lastPointPos = (pathCurrentPos);
 			}
 				
 		}
@@ -111,32 +111,32 @@ public class PathController : MonoBehaviour
 		{
 
 			Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
-			if (Physics.Raycast (ray, out hite, Mathf.Infinity, detectPathpointer))
+			if (Physics.Raycast (ray, out pointerHit, Mathf.Infinity, detectPathpointer))
 			{
 
-				Vector3 deltaND = (hite.point - deltaM);
-				deltaND.x = Mathf.Round (deltaND.x);
-				deltaND.z = Mathf.Round (deltaND.z);
+				Vector3 strokeStep = (pointerHit.point - strokePos);
+				strokeStep.x = Mathf.Round (strokeStep.x);
+				strokeStep.z = Mathf.Round (strokeStep.z);
 
-				if (deltaND.magnitude < 1.2f)
+				if (strokeStep.magnitude < 1.2f)
 				{
 					
-					if (deltaND.z <= -1) // down
+					if (strokeStep.z <= -1) // down
 					{
 						sideselector2 = 1;
 						savedMousePos = Input.mousePosition;
 					}
-					else if (deltaND.z >= 1) // up
+					else if (strokeStep.z >= 1) // up
 					{
 						sideselector2 = 0;
 						savedMousePos = Input.mousePosition;
 					}
-					else if (deltaND.x >= 1) //right
+					else if (strokeStep.x >= 1) //right
 					{
 						sideselector2 = 3;
 						savedMousePos = Input.mousePosition;
 					}
-					else if (deltaND.x <= -1) // left
+					else if (strokeStep.x <= -1) // left
 					{
 						sideselector2 = 2;
 						savedMousePos = Input.mousePosition;
@@ -181,7 +181,7 @@ public class PathController : MonoBehaviour
 						
 			lp = null;
 			isDown = false;
-			Vector3 animp = lasthitted;
+			Vector3 animp = lastPointPos;
 			animp.y -= 0.12f;
 			pointer.GetComponent<AnimMgr> ().Anim (animp);
 						
@@ -485,7 +485,7 @@ public class PathController : MonoBehaviour
 				go.GetComponent<MeshRenderer> ().material = unlitmat;
 				go.transform.localScale = new Vector3 (0.1f, 0.1f, 0.1f);
 				go.transform.position = (pathPos2);
-				lasthitted = (go.transform.position);
+				lastPointPos = (go.transform.position);
 
 				if (prevPos == Vector3.zero || pointList.Count == 1)
 				{
@@ -513,7 +513,7 @@ public class PathController : MonoBehaviour
 				float yu = 0;
 				Vector3 ee = hit.transform.eulerAngles;
 				Quaternion q = Quaternion.Euler (yu, ee.y, 0);
-				deltaM = hit.transform.position + q * blockoffset;
+				strokePos = hit.transform.position + q * blockoffset;
 
 			}
 			else {
@@ -530,7 +530,7 @@ public class PathController : MonoBehaviour
 						prevPos = pathCurrentPos;
 						pathCurrentPos = pathPos2;
 						Debug.Log (pathCurrentPos);
-						lasthitted = (pathCurrentPos);
+						lastPointPos = (pathCurrentPos);
 							
 						Debug.Log ("DELETE");
 						ci.SetManualLook (true);
@@ -549,7 +549,7 @@ public class PathController : MonoBehaviour
 						float yu = 0;
 						Vector3 ee = hit.transform.eulerAngles;
 						Quaternion q = Quaternion.Euler (yu, ee.y, 0);
-						deltaM = hit.transform.position + q * blockoffset;
+						strokePos = hit.transform.position + q * blockoffset;
 					}
 				}
 				else {

@@ -3,18 +3,18 @@ using UnityEngine;
 public class PathMarker : MonoBehaviour
 {
 	public Transform obj;
-	Vector3 origScalem;
+	Vector3 origScale;
 	// Use this for initialization
 	void OnEnable ()
 	{
-		origScalem = transform.localScale;
+		origScale = transform.localScale;
 	}
 
 	// Update is called once per frame
 	void Update ()
 	{
 		float a = Vector3.Distance (obj.position, transform.position);
-		transform.localScale = origScalem * Mathf.Min (1, a);
+		transform.localScale = origScale * Mathf.Min (1, a);
 		if (transform.localScale.x <= 0.03f)
 			Destroy (this.gameObject);
 	}

@@ -80,7 +80,7 @@ public class EffectsTests : GameTest
 			maze.mazeTexture = texture;
 			maze.blockToSpawn = Make<BoxCollider>("block").gameObject;
 		});
-		typeof(MazeGen).GetMethod("DoSomething", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(maze, null);
+		typeof(MazeGen).GetMethod("GenLevel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(maze, null);
 		Transform lab = GameObject.Find("lab").transform;
 		Vector3[] blocks = lab.Cast<Transform>().Select(t => t.position).ToArray();
 		Assert.Equal(8, blocks.Length);
