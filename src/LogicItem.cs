@@ -54,12 +54,11 @@ public class LogicItem : MonoBehaviour
         Vector3 pointOffset = new Vector3(-0.5f,1.1f,-0.5f);
 
 
-        float angleup = 0;
 
         Quaternion rotQuat;
         Vector3 createdObjectOffset;
 
-        rotQuat = Quaternion.Euler(angleup, transform.eulerAngles.y , 0);
+        rotQuat = Quaternion.Euler(0, transform.eulerAngles.y , 0);
         pointOffset = rotQuat * pointOffset;
 
 		doAnim = true;
@@ -76,15 +75,14 @@ public class LogicItem : MonoBehaviour
             lr.SetColors(new Color(1,1,1,1), new Color(1,1,1,1));
 
             createdObjectOffset = new Vector3(-0.5f, 1.1f, -0.5f);
-            angleup = 0;
             if (Mathf.DeltaAngle(0f, ri.transform.eulerAngles.x) > -80)
             {
-                rotQuat = Quaternion.Euler(angleup, -ri.transform.eulerAngles.y, 0);
+                rotQuat = Quaternion.Euler(0, -ri.transform.eulerAngles.y, 0);
             }
             else
             {
 
-                rotQuat = Quaternion.Euler(angleup, ri.transform.eulerAngles.y, 0);
+                rotQuat = Quaternion.Euler(0, ri.transform.eulerAngles.y, 0);
             }
             createdObjectOffset = rotQuat * createdObjectOffset;
 
@@ -175,8 +173,7 @@ public class LogicItem : MonoBehaviour
             lr.SetColors(new Color(1, 1, 1, 1), new Color(1, 1, 1, 1));
 
             createdObjectOffset = new Vector3(-0.5f, 1.1f, -0.5f);
-            angleup = 0;
-            rotQuat = Quaternion.Euler(angleup, li.transform.eulerAngles.y, 0);
+            rotQuat = Quaternion.Euler(0, li.transform.eulerAngles.y, 0);
             createdObjectOffset = rotQuat * createdObjectOffset;
 
             cpoint0 = cpoint1 = cpoint2 = cpoint3 = transform.position + pointOffset;

@@ -87,9 +87,7 @@ public class PathController : MonoBehaviour
 
 							
 
-				float yu = 0;
-				Vector3 ee = hit.transform.eulerAngles;
-				Quaternion q = Quaternion.Euler (yu, ee.y, 0);
+				Quaternion q = Quaternion.Euler (0, hit.transform.eulerAngles.y, 0);
 				pathCurrentPos = hit.transform.position + q * blockoffset;
 				// hide tutorial
 				GameObject[] tut = GameObject.FindGameObjectsWithTag ("tutorial");
@@ -510,9 +508,7 @@ public class PathController : MonoBehaviour
 				ci.lookAt = pathCurrentPos;
 
 
-				float yu = 0;
-				Vector3 ee = hit.transform.eulerAngles;
-				Quaternion q = Quaternion.Euler (yu, ee.y, 0);
+				Quaternion q = Quaternion.Euler (0, hit.transform.eulerAngles.y, 0);
 				strokePos = hit.transform.position + q * blockoffset;
 
 			}
@@ -546,9 +542,7 @@ public class PathController : MonoBehaviour
 
 
 
-						float yu = 0;
-						Vector3 ee = hit.transform.eulerAngles;
-						Quaternion q = Quaternion.Euler (yu, ee.y, 0);
+						Quaternion q = Quaternion.Euler (0, hit.transform.eulerAngles.y, 0);
 						strokePos = hit.transform.position + q * blockoffset;
 					}
 				}
